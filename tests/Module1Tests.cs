@@ -48,8 +48,10 @@ public class Module1Tests
             Assert.Equal(3, frame.PixelWidth);
             Assert.Equal("saved", ((BitmapMetadata)frame.Metadata).GetQuery("/tEXt/{str=Description}"));
         }
-        File.Delete(inPath);
         File.Delete(outPath);
+        // A missing output throws, and the input must be closed again, or deleting it fails.
+        Assert.Throws<FileNotFoundException>(() => new PNG_EDITOR.PngEditorCore().CopyProperties(inPath, outPath));
+        File.Delete(inPath);
     }
 
     // Writes a one-row gray PNG; a description, when given, goes in a tEXt entry.

@@ -17,7 +17,17 @@ public class PngEditorCore
        return false;
 	   }
 
-	   Stream outOputStrm = new FileStream(outFile, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+	   Stream outOputStrm;
+	   try
+	   {
+	       outOputStrm = new FileStream(outFile, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+	   }
+	   catch
+	   {
+	       // Close the input before the failure to open the output propagates.
+	       input.Close();
+	       throw;
+	   }
 	   if (outOputStrm == null)
 	   {
 		   input.Close();
