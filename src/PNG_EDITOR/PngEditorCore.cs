@@ -17,10 +17,10 @@ public class PngEditorCore
        return false;
 	   }
 
-	   Stream outOputStrm;
+	   Stream output;
 	   try
 	   {
-	       outOputStrm = new FileStream(outFile, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+	       output = new FileStream(outFile, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
 	   }
 	   catch
 	   {
@@ -28,7 +28,7 @@ public class PngEditorCore
 	       input.Close();
 	       throw;
 	   }
-	   if (outOputStrm == null)
+	   if (output == null)
 	   {
 		   input.Close();
 		   return false;
@@ -39,12 +39,12 @@ public class PngEditorCore
 	   {
 	       // OnLoad reads every pixel before the streams close, so the frames stay usable after
 	       // the finally block.
-	       decoderOutput = new PngBitmapDecoder(outOputStrm, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad);
+	       decoderOutput = new PngBitmapDecoder(output, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad);
 	       decoderInput = new PngBitmapDecoder(input, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad);
 	   }
 	   finally
 	   {
-	       outOputStrm.Close();
+	       output.Close();
 	       input.Close();
 	   }
 
